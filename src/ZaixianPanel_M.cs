@@ -1,0 +1,69 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ZaixianPanel_M : MonoBehaviour
+{
+    public GameObject myObj;
+    public InputField myInput;
+    public Text myText;
+    public Button myButton;
+    public Sprite teacherSprite;
+    public Sprite studentSprite;
+    private bool isKG;
+    /// <summary>
+    /// Speaker prefix added to each message; OnClickSetSprite switches it between teacher and
+    /// student.
+    /// </summary>
+    private string myString = "教师:";
+    // Start is called before the first frame update
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    public void OnClickShowObj()
+    {
+         myObj.SetActive(true);
+    }
+
+    public void OnClickOffObj()
+    {
+        myObj.SetActive(false);
+    }
+
+    public void OnClickSend()
+    {
+        // Empty messages are ignored; the input field is not cleared after sending.
+        if (myInput.GetComponent<InputField>().text.Length != 0)
+        {
+            myText.text += myString +myInput.GetComponent<InputField>().text + "\n";
+            // Converts typed literal backslash-n sequences into real line breaks across the whole
+            // log.
+            myText.text = myText.text.Replace("\\n", "\n");
+        }
+    }
+
+
+    public void OnClickSetSprite()
+    {
+        // isKG false means teacher, true means student; the button sprite shows the current
+        // speaker.
+        isKG = !isKG;
+        if (isKG)
+        {
+            myString = "学生:";
+            myButton.GetComponent<Image>().sprite = studentSprite;
+        }
+        else
+        {
+            myString = "教师:";
+            myButton.GetComponent<Image>().sprite = teacherSprite;
+        }
+    }
+}
