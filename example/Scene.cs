@@ -132,7 +132,8 @@ public class Scene
         {
             string[] target = words[1].Split('.', 2);
             MonoBehaviour script = Find(target[0]);
-            InputField input = (target.Length > 1 ? script.GetType().GetField(target[1])?.GetValue(script) : null) as InputField ?? throw new FormatException("no InputField " + words[1]);
+            InputField input = (target.Length > 1 ? script.GetType().GetField(target[1])?.GetValue(script) : null) as InputField
+                ?? throw new FormatException("no InputField " + words[1]);
             input.text = words.Length > 2 ? words[2] : "";
         }
         else
