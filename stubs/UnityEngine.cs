@@ -56,7 +56,6 @@ namespace UnityEngine
 
         public void Play(string stateName) { state = stateName; }
         public void SetBool(string id, bool value) { parameters[id] = value; }
-        public bool GetBool(string id) => parameters.TryGetValue(id, out bool v) && v;
     }
 
     /// <summary>A blank placeholder: a name and a length in seconds, no samples.</summary>
