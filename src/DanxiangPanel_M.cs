@@ -63,7 +63,12 @@ public class DanxiangPanel_M : MonoBehaviour
         myAudio.clip = myClip[index];
         myAudio.Play();
 
-        // Images exist only for some topics, so indices past imageObj's end get no image.
+        // Hides the earlier topic's image. Images exist only for some topics, so indices past
+        // imageObj's end get no image.
+        for (int i = 0; i < imageObj.Length; i++)
+        {
+            imageObj[i].SetActive(false);
+        }
         if (index < imageObj.Length)
         {
             imageObj[index].SetActive(true);

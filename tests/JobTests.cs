@@ -66,6 +66,7 @@ public class JobTests
         Assert.Equal(new[] { "DanxiangPanel_M.fromObj active = True", "DanxiangPanel_M.playerObj active = False",
             "DanxiangPanel_M.videoObj active = False", "DanxiangPanel_M.myAudio audio playing = False" },
             Run("DanxiangPanel_M.OnClickShowFrom"));
+        Assert.Contains("DanxiangPanel_M.imageObj[1] active = False", Run("DanxiangPanel_M.OnClickButton 0"));
     }
 
     [Fact]
@@ -75,8 +76,8 @@ public class JobTests
         Assert.Equal(new[] { "DanxiangPanel_M.fromObj active = False", "DanxiangPanel_M.playerObj active = True", "DanxiangPanel_M.myAudio audio clip = topic2",
             "DanxiangPanel_M.myAudio audio playing = True", "DanxiangPanel_M.myObj state = 000", "DanxiangPanel_M.myObj Bool00 = True", "DanxiangPanel_M.myObj Bool01 = False" },
             Run("DanxiangPanel_M.OnClickButton 0", "DanxiangPanel_M.OnClickShowFrom", "DanxiangPanel_M.OnClickButton 2")[^7..]);
-        Assert.Equal(new[] { "DanxiangPanel_M.imageObj[0] active = False", "DanxiangPanel_M.myAudio audio playing = False",
-            "DanxiangPanel_M.myObj state = Stand", "DanxiangPanel_M.myObj Bool00 = False" },
+        Assert.Equal(new[] { "DanxiangPanel_M.myAudio audio playing = False", "DanxiangPanel_M.myObj state = Stand",
+            "DanxiangPanel_M.myObj Bool00 = False" },
             Run("DanxiangPanel_M.OnClickRestButton"));
         Assert.Empty(Run("DanxiangPanel_M.OnClickShowMov"));
     }
