@@ -10,7 +10,7 @@ public class KaohePanel_M : MonoBehaviour
     //音频
     public AudioSource myAudio;
     public Button[] myButtonS;
-    private bool isKG;
+    private bool waitingForNarration;
 
     //功能
     public GameObject myObj;
@@ -30,8 +30,9 @@ public class KaohePanel_M : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Polled each frame because narration has no end callback; isKG makes the unlock run once.
-        if (isKG)
+        // Polled each frame because narration has no end callback; clearing waitingForNarration
+        // makes the unlock run once.
+        if (waitingForNarration)
         {
             if (!myAudio.isPlaying)
             {
@@ -45,7 +46,7 @@ public class KaohePanel_M : MonoBehaviour
                 myObj.GetComponent<Animator>().SetBool("Bool01", true);
 
                 myObj.GetComponent<Animator>().Play("001");
-                isKG = false;
+                waitingForNarration = false;
             }
         }
     }
@@ -56,7 +57,7 @@ public class KaohePanel_M : MonoBehaviour
         myRender.Release();
         myAudio.Play();
         // Arms the Update check that unlocks answers when the audio stops.
-        isKG = true;
+        waitingForNarration = true;
         myObj.GetComponent<Animator>().SetBool("Bool01", true);
         myObj.GetComponent<Animator>().Play("001");
     }
@@ -70,7 +71,7 @@ public class KaohePanel_M : MonoBehaviour
         {
             myButtonS[i].interactable = false;
         }
-        isKG = false;
+        waitingForNarration = false;
         myObj.GetComponent<Animator>().SetBool("Bool01", false);
         myObj.GetComponent<Animator>().Play("Stand");
         fromObj.SetActive(false);

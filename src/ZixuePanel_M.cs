@@ -19,7 +19,7 @@ public class ZixuePanel_M : MonoBehaviour
     /// <summary>
     /// Set while narration 0 plays; Update unlocks the two buttons once it stops.
     /// </summary>
-    private bool restBool;
+    private bool waitingForNarration;
     // Start is called before the first frame update
     void Start()
     {
@@ -29,15 +29,15 @@ public class ZixuePanel_M : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Polled each frame because audio has no finish event; clearing restBool makes the unlock
-        // run once.
-        if (restBool)
+        // Polled each frame because audio has no finish event; clearing waitingForNarration makes
+        // the unlock run once.
+        if (waitingForNarration)
         {
             if (!myAudio.isPlaying)
             {
                 myButton01.interactable = true;
                 myButton02.interactable = true;
-                restBool = false;
+                waitingForNarration = false;
             }
         }
     }
@@ -49,7 +49,7 @@ public class ZixuePanel_M : MonoBehaviour
         // it is.
         myAudio.clip= myClip[0];
         myAudio.Play();
-        restBool = true;
+        waitingForNarration = true;
 
         myObj01.GetComponent<Animator>().SetBool("Bool01", true);
         myObj01.GetComponent<Animator>().Play("001");
@@ -102,12 +102,12 @@ public class ZixuePanel_M : MonoBehaviour
     //点击回复按钮事件
     public void OnClickRestButton()
     {
-        // Clearing restBool after stopping audio keeps Update from unlocking the buttons straight
-        // away.
+        // Clearing waitingForNarration after stopping audio keeps Update from unlocking the buttons
+        // straight away.
         myAudio.Stop();
         myButton01.interactable = false;
         myButton02.interactable = false;
-        restBool = false;
+        waitingForNarration = false;
         objs[0].SetActive(true);
         objs[1].SetActive(false);
         objs[2].SetActive(false);
