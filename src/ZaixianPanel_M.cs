@@ -9,12 +9,12 @@ public class ZaixianPanel_M : MonoBehaviour
     public Button myButton;
     public Sprite teacherSprite;
     public Sprite studentSprite;
-    private bool isKG;
+    private bool isStudent;
     /// <summary>
     /// Speaker prefix added to each message; OnClickSetSprite switches it between teacher and
     /// student.
     /// </summary>
-    private string myString = "教师:";
+    private string speakerPrefix = "教师:";
     // Start is called before the first frame update
     void Start()
     {
@@ -42,7 +42,7 @@ public class ZaixianPanel_M : MonoBehaviour
         // Empty messages are ignored; the input field is not cleared after sending.
         if (myInput.GetComponent<InputField>().text.Length != 0)
         {
-            myText.text += myString +myInput.GetComponent<InputField>().text + "\n";
+            myText.text += speakerPrefix +myInput.GetComponent<InputField>().text + "\n";
             // Converts typed literal backslash-n sequences into real line breaks across the whole
             // log.
             myText.text = myText.text.Replace("\\n", "\n");
@@ -52,17 +52,16 @@ public class ZaixianPanel_M : MonoBehaviour
 
     public void OnClickSetSprite()
     {
-        // isKG false means teacher, true means student; the button sprite shows the current
-        // speaker.
-        isKG = !isKG;
-        if (isKG)
+        // The button sprite shows the current speaker.
+        isStudent = !isStudent;
+        if (isStudent)
         {
-            myString = "学生:";
+            speakerPrefix = "学生:";
             myButton.GetComponent<Image>().sprite = studentSprite;
         }
         else
         {
-            myString = "教师:";
+            speakerPrefix = "教师:";
             myButton.GetComponent<Image>().sprite = teacherSprite;
         }
     }
