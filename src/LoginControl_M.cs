@@ -22,7 +22,7 @@ public class LoginControl_M : MonoBehaviour
     public void OnClickButtonLogin()
     {
         // Only checks that both fields are non-empty; no credential is compared.
-        if (usernameInput.GetComponent<InputField>().text.Length != 0 && passwordInput.GetComponent<InputField>().text.Length != 0)
+        if (usernameInput.text.Length != 0 && passwordInput.text.Length != 0)
         {
             nextUiObj.SetActive(true);
             // Hiding this object hides the login screen that holds this script.

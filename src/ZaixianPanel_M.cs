@@ -40,9 +40,9 @@ public class ZaixianPanel_M : MonoBehaviour
     public void OnClickSend()
     {
         // Empty messages are ignored; the input field is not cleared after sending.
-        if (myInput.GetComponent<InputField>().text.Length != 0)
+        if (myInput.text.Length != 0)
         {
-            myText.text += speakerPrefix +myInput.GetComponent<InputField>().text + "\n";
+            myText.text += speakerPrefix +myInput.text + "\n";
             // Converts typed literal backslash-n sequences into real line breaks across the whole
             // log.
             myText.text = myText.text.Replace("\\n", "\n");
